@@ -221,7 +221,7 @@ namespace NaviBar
             return newBtn;
         }
 
-        private List<eScreenClass> _ScreenClass;
+        private List<eScreenClass> _ScreenClass = new List<eScreenClass>();
         public void SetScreenLevel(List<eScreenClass> pClass)
         {
             if (pClass == null) return;
