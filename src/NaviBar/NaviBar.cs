@@ -337,9 +337,9 @@ namespace NaviBar
         {
             if (_hashMainButton == null) return null;
 
-            foreach (DictionaryEntry item in _hashMainButton)
+            foreach (var item in _listMainNavi)
             {
-                Button returnBtn = (Button)item.Key;
+                Button returnBtn = item.MainButton;
                 return returnBtn;
             }
             return null;

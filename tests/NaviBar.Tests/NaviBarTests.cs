@@ -57,6 +57,7 @@ namespace NaviBar.Tests
 
         private Button OwnButton(string name)
         {
+            _screens[name] = new Form { Name = name };
             var btn = new Button { Name = name };
             _mainForm.Controls.Add(btn);
             return btn;
@@ -177,6 +178,29 @@ namespace NaviBar.Tests
             Assert.True(Btn("Main").Visible && Btn("Given").Visible);
             Assert.False(Btn("Admin").Visible);
             Assert.False(Btn("Setup").Visible);
+        }
+
+        [Fact]
+        public void RegisteredButtons_OpenTheirScreens()
+        {
+            foreach (var name in new[] { "Home", "Setup", "Report", "Log", "Help", "Tools", "View", "Edit" })
+            {
+                _bar.AddMainScreen(name);
+                AddSub(name, name + "Screen");
+            }
+            var own = OwnButton("Own");
+            var ownSetup = OwnButton("OwnSetup");
+            _bar.RegisterScreen(own, _screens["Own"]);
+            _bar.RegisterScreen("Setup", ownSetup, _screens["OwnSetup"]);
+            _bar.SetPositionScreen();
+
+            _bar.ChangeScreen("HomeScreen");
+            Raise(own, "OnClick", EventArgs.Empty);
+            AssertShown("Own");
+
+            Down("Setup");
+            Raise(ownSetup, "OnClick", EventArgs.Empty);
+            AssertShown("OwnSetup");
         }
 
         [Fact]
