@@ -541,14 +541,12 @@ namespace NaviBar
                     {
                         if (subBtnName != subNavi.SubButton.Name)
                         {
-                            if (subNavi.bRegisted) continue;
                             subNavi.bSelected = false;
                             continue;
                         }
                         subNavi.bSelected = true;
-                        MainBtnDown(curMainBtn.MainButton, null);
-                        break;
                     }
+                    MainBtnDown(curMainBtn.MainButton, null);
                     break;
                 }
             }
@@ -580,9 +578,8 @@ namespace NaviBar
                             continue;
                         }
                         subNavi.bSelected = true;
-                        MainBtnDown(mainNavi.MainButton, null);
-                        break;
                     }
+                    MainBtnDown(mainNavi.MainButton, null);
                     break;
                 }
             }

@@ -156,6 +156,37 @@ namespace NaviBar.Tests
         }
 
         [Fact]
+        public void ChangeScreen_SelectsOnlyTheNamedScreen()
+        {
+            _bar.AddMainScreen("Home");
+            _bar.AddMainScreen("Setup");
+            var main = AddSub("Home", "Main");
+            AddSub("Home", "Detail");
+            var options = AddSub("Setup", "Options");
+            var own = OwnButton("Own");
+            _bar.RegisterScreen("Home", own, _screens["Own"]);
+            _bar.SetPositionScreen();
+
+            _bar.ChangeScreen("Detail");
+            AssertShown("Detail");
+
+            _bar.ChangeScreen(main);
+            AssertShown("Main");
+            Assert.Equal(SystemColors.Highlight, Btn("Main").BackColor);
+            Assert.Equal(SystemColors.Control, Btn("Detail").BackColor);
+
+            Raise(own, "OnClick", EventArgs.Empty);
+            AssertShown("Own");
+            _bar.ChangeScreen("Detail");
+            AssertShown("Detail");
+
+            _bar.ChangeScreen(options);
+            AssertShown("Options");
+            Assert.Equal(SystemColors.Highlight, Btn("Setup").BackColor);
+            Assert.Equal(SystemColors.Control, Btn("Home").BackColor);
+        }
+
+        [Fact]
         public void ScreensAboveUserLevel_GetNoVisibleButton()
         {
             _bar.UserLevel = 1;
