@@ -33,7 +33,7 @@ namespace NaviBar
 
     public class NaviBar
     {
-        private readonly Form __parentForm;
+        private readonly Form _parentForm;
         private List<MainNavi> _listMainNavi;
         private CurrentNavi _CurrentNavi;
 
@@ -71,7 +71,7 @@ namespace NaviBar
 
         public NaviBar(Form parent, Panel panelBottom, Panel panelRight, Panel panelTop, Panel panelMain) : this()
         {
-            __parentForm = parent;
+            _parentForm = parent;
             SetPanelBottom = panelBottom;
             SetPanelRight = panelRight;
             SetPanelMain = panelMain;
@@ -476,15 +476,15 @@ namespace NaviBar
         public void SetPositionScreen()
         {
             SetButtonPosition();
-            __parentForm.PointToScreen(_panelMain.Location);
-            __parentForm.KeyPreview = true;
-            __parentForm.KeyDown -= MainFrame_KeyDown;
-            __parentForm.KeyDown += MainFrame_KeyDown;
+            _parentForm.PointToScreen(_panelMain.Location);
+            _parentForm.KeyPreview = true;
+            _parentForm.KeyDown -= MainFrame_KeyDown;
+            _parentForm.KeyDown += MainFrame_KeyDown;
             _bLogIn = true;
             foreach (DictionaryEntry item in _hashScreen)
             {
                 Form subScreen = (Form)item.Key;
-                subScreen.Owner = __parentForm;
+                subScreen.Owner = _parentForm;
                 subScreen.TopLevel = false;
                 if (!_panelMain.Controls.Contains(subScreen))
                     _panelMain.Controls.Add(subScreen);
