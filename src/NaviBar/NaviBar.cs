@@ -225,7 +225,6 @@ namespace NaviBar
         public void SetScreenLevel(List<eScreenClass> pClass)
         {
             if (pClass == null) return;
-            _ScreenClass = new List<eScreenClass>();
             _ScreenClass = pClass;
         }
 
@@ -339,8 +338,7 @@ namespace NaviBar
 
             foreach (var item in _listMainNavi)
             {
-                Button returnBtn = item.MainButton;
-                return returnBtn;
+                return item.MainButton;
             }
             return null;
         }
@@ -637,7 +635,7 @@ namespace NaviBar
                 if (PanelUse == ePanelUse.BottomRight)
                 {
                     if (sy > 0) mx++;
-                    mainNavi.MainButton.Visible = sy > 0 ? true : false;
+                    mainNavi.MainButton.Visible = sy > 0;
                 }
             }
         }
